@@ -84,7 +84,7 @@ namespace QBAppLaunchPad
 
             bool doClean = true;
             bool showItems = false;
-            // Starts as true so that when the state is not kTry and no sign-in dialog is shown,
+            // Starts as true so that when the state is not kStarting and no sign-in dialog is shown,
             // the success branch below still runs.
             bool? lastDialogResult = true;
 
@@ -103,9 +103,9 @@ namespace QBAppLaunchPad
                 LaunchPadViewModel.Instance.DoTracking("QB Version: " 
                     + LaunchPadViewModel.Instance.QBVersion + "_LaunchPad Version: " + lpVersion);
 
-                // Sign-in only happens in the kTry state. In any other state, lastDialogResult
+                // Sign-in only happens in the kStarting state. In any other state, lastDialogResult
                 // stays true and the flow goes straight to the item check.
-                if ( doClean && (int)LaunchPadViewModel.Instance.CurrentState == (int)LaunchPadViewModel.LaunchPadState.kTry ) 
+                if ( doClean && (int)LaunchPadViewModel.Instance.CurrentState == (int)LaunchPadViewModel.LaunchPadState.kStarting ) 
                 {
                     // Associate all entitled apps and display launch pad landing page
                     //

@@ -3,7 +3,6 @@ using DevDefined.OAuth.Consumer;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevDefined.OAuth.Storage.Basic;
 using System.IO;
 using QBAppLaunchPad.ViewModel;
 using System.Net;
@@ -774,7 +773,7 @@ namespace QBAppLaunchPad.Utils
                         {
                             // Copies each cookie into the process cookie store so that later
                             // navigations in the embedded browser carry the hydrated web session.
-                            Application.SetCookie(new System.Uri("http://intuit.com"), cookie.ToString());
+                            System.Windows.Application.SetCookie(new System.Uri("http://intuit.com"), cookie.ToString());
                         }
                     }
 

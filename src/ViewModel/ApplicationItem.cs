@@ -380,7 +380,7 @@ namespace QBAppLaunchPad.ViewModel
         /// <summary>
         /// New items start in the Good state until a caller sets another one.
         /// </summary>
-        ApplicationStates _AppState = ApplicationStates.Good;
+        ApplicationStates _AppState = ApplicationStates.NewApp;
         /// <summary>
         /// Indicates the current state of the application
         /// </summary>

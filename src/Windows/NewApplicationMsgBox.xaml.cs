@@ -6,7 +6,6 @@ using System.Windows.Interop;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Windows.Automation;
-using QBAppLaunchPad.Model;
 
 using QBAppLaunchPad.ViewModel;
 
