@@ -378,7 +378,7 @@ namespace QBAppLaunchPad.ViewModel
         }
 
         /// <summary>
-        /// New items start in the Good state until a caller sets another one.
+        /// New items start in the NewApp state until a caller sets another one.
         /// </summary>
         ApplicationStates _AppState = ApplicationStates.NewApp;
         /// <summary>
