@@ -1,3 +1,4 @@
+using System;
 using QBAppLaunchPad.Utils;
 using Xunit;
 
@@ -5,11 +6,14 @@ namespace QBAppLaunchPad.Tests
 {
     public class AppInfoMapTests
     {
+        public AppInfoMapTests()
+        {
+            AppInfoMap.clearMap();
+        }
+
         [Fact]
         public void RegistrationAsTheHostMakesIt_OffersTheAppAndKnowsItsBundle()
         {
-            AppInfoMap.clearMap();
-
             Assert.True(AppInfoMap.insertItem("Data Protect|DBID-1|True|no|TRUE"));
 
             Assert.True(AppInfoMap.IsOfferedApp("DBID-1"));
@@ -18,6 +22,34 @@ namespace QBAppLaunchPad.Tests
             Assert.Equal("Data Protect", app.AppName);
             Assert.True(app.NeedsSync);
             Assert.False(app.NeedsSetup);
+        }
+
+        [Fact]
+        public void AStringWithAnotherFieldCount_AddsNothing()
+        {
+            Assert.False(AppInfoMap.insertItem("Data Protect|DBID-1|true|true"));
+            Assert.False(AppInfoMap.insertItem("Data|Protect|DBID-2|true|true|true"));
+
+            Assert.Empty(AppInfoMap.getMap());
+        }
+
+        [Fact]
+        public void AnUnknownDbId_IsNeitherOfferedNorABundle()
+        {
+            AppInfoMap.insertItem("Connect|DBID-1|false|false|true");
+
+            Assert.False(AppInfoMap.IsOfferedApp("DBID-9"));
+            Assert.False(AppInfoMap.IsBundle("DBID-9"));
+            Assert.Null(AppInfoMap.getApp("DBID-9"));
+        }
+
+        [Fact]
+        public void ASecondInsertOfTheSameDbId_Throws()
+        {
+            AppInfoMap.insertItem("Connect|DBID-1|false|false|false");
+
+            Assert.Throws<ArgumentException>(() => AppInfoMap.insertItem("Other|DBID-1|true|true|true"));
+            Assert.Equal("Connect", AppInfoMap.getApp("DBID-1").AppName);
         }
     }
 }
