@@ -38,13 +38,11 @@ namespace DevDefined.OAuth.Consumer
         {
             ConsumerContext = consumerContext;
             _requestTokenUrl = requestTokenUrl;
-            UserAuthorizeUrl = userAuthorizeUrl;
             _accessTokenUrl = accessTokenUrl;
         }
 
         public OAuthConsumerContext ConsumerContext { get; private set; }
         public IToken AccessToken { get; set; }
-        public string UserAuthorizeUrl { get; private set; }
 
         public ConsumerRequest Request()
         {
@@ -181,7 +179,7 @@ namespace DevDefined.OAuth.Consumer
         /// <summary>
         /// The oauth_ parameters of this request.
         /// </summary>
-        public IDictionary<string, string> Parameters
+        internal IDictionary<string, string> Parameters
         {
             get { return _parameters; }
         }
