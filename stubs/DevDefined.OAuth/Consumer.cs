@@ -224,7 +224,10 @@ namespace DevDefined.OAuth.Consumer
             return RequestMethod.ToUpperInvariant() + "&" + Encode(baseUri) + "&" + Encode(normalized);
         }
 
-        internal static Dictionary<string, string> ParseQuery(string query)
+        /// <summary>
+        /// Reads name=value pairs joined by '&amp;', as a query or a token reply holds them.
+        /// </summary>
+        public static Dictionary<string, string> ParseQuery(string query)
         {
             Dictionary<string, string> result = new Dictionary<string, string>();
             foreach (string pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))

@@ -44,12 +44,7 @@ namespace OAuthHelper
             OAuthSession session = new OAuthSession(new OAuthConsumerContext(), server.RequestTokenUrl, server.UserAuthorizeUrl, server.AccessTokenUrl);
             string reply = session.Request().Get().ForUrl(server.BaseUrl + "/oauth/consumer_key?app_token=" + Uri.EscapeDataString(appToken)).ReadBody();
 
-            Dictionary<string, string> values = new Dictionary<string, string>();
-            foreach (string pair in reply.Trim().Split('&'))
-            {
-                string[] nameValue = pair.Split(new[] { '=' }, 2);
-                values[nameValue[0]] = nameValue.Length > 1 ? Uri.UnescapeDataString(nameValue[1]) : "";
-            }
+            Dictionary<string, string> values = OAuthContext.ParseQuery(reply);
             if (!values.ContainsKey("oauth_consumer_key") || !values.ContainsKey("oauth_consumer_secret"))
             {
                 throw new Exception("No consumer key for the app token");
