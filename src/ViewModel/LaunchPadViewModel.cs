@@ -1279,9 +1279,7 @@ namespace QBAppLaunchPad.ViewModel
                     {
                         if (HasCheckerOAuth)
                         {
-                            // The URL was built for the checker token, but the request is signed
-                            // with the login keys.
-                            response = IPPOAuthUtils.HttpGetWithOAuthFromKey(LpLoginKeys, checkUrl);
+                            response = IPPOAuthUtils.HttpGetWithOAuthFromKey(LpEntCheckerKeys, checkUrl);
                             if (showAutoDetectDialog)
                             {
                                 DoTracking("CheckEntitlementWithOAuth");
@@ -3162,7 +3160,10 @@ namespace QBAppLaunchPad.ViewModel
         {
             if (IDPKeys != null && !string.IsNullOrEmpty(IDPDBId) && !HasDataProtect)
             {
-                item.AppState = ApplicationStates.Activating;
+                if (item != null)
+                {
+                    item.AppState = ApplicationStates.Activating;
+                }
                 IsDataProtectInProgress = true;
                 Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(InvokeIDPSetupInternal));
             }
