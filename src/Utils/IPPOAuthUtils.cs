@@ -219,7 +219,7 @@ namespace QBAppLaunchPad.Utils
                     }
 
                     // Only the IDP app goes on to backup-service authentication. The other apps
-                    // were already finished inside SetupIPPConnection.
+                    // were already finished inside SetupIPPConnection, unless it failed.
                     if (IsIDP())
                     {
                         if (!HasError)
@@ -250,6 +250,10 @@ namespace QBAppLaunchPad.Utils
                         {
                             SetDoneState();
                         }
+                    }
+                    else if (HasError)
+                    {
+                        SetDoneState();
                     }
                 }
 
@@ -329,10 +333,11 @@ namespace QBAppLaunchPad.Utils
                     m_IPPaccessToken = accessToken.Token;
                     m_IPPaccessTokenSecret = accessToken.TokenSecret;
 
-                    // Returns false without setting HasError or calling SetDoneState. The finally
-                    // block still clears the session.
-                    if ((m_IPPaccessToken == null) || (m_IPPaccessTokenSecret == null) || (m_IPPconsumerKey == null) || (m_IPPconsumerSecret == null))
+                    // The finally block still clears the session.
+                    if (string.IsNullOrEmpty(m_IPPaccessToken) || string.IsNullOrEmpty(m_IPPaccessTokenSecret) || string.IsNullOrEmpty(m_IPPconsumerKey) || string.IsNullOrEmpty(m_IPPconsumerSecret))
                     {
+                        m_hasError = true;
+                        ErrorMessage = "Failed to SetupIPPConnection. Null IPP access token or consumer keys";
                         return false;
                     }
 
@@ -388,6 +393,11 @@ namespace QBAppLaunchPad.Utils
                     // Fills the request token and secret fields that SetupSolutionConnection later
                     // needs.
                     GetRequestTokenAndSecret(resp, out m_solutionRequestToken, out m_solutionRequestSecret);
+                }
+                else
+                {
+                    m_hasError = true;
+                    ErrorMessage = "Failed get request token from backup service. Must authenticate with backup service to continue: no response";
                 }
             }
             catch (Exception ex)
@@ -532,7 +542,8 @@ namespace QBAppLaunchPad.Utils
 
         /// <summary>
         /// Signs a POST to the given URL with the stored IPP keys and returns only the
-        /// Authorization header value. The three session URLs are not requested here.
+        /// Authorization header value, or null when signing fails. The three session URLs are not
+        /// requested here.
         /// </summary>
         public string GenerateOAuthAuthorizationHeader(string url)
         {
@@ -554,20 +565,19 @@ namespace QBAppLaunchPad.Utils
             var request = session.Request().Post().ForUrl(url);
             try
             {
-                // If signing throws, the header is still built from the unsigned request context.
                 request = request.SignWithToken();
 
             }
             catch (Exception e)
             {
-
+                return null;
             }
             return request.Context.GenerateOAuthParametersForHeader();
         }
 
 
         /// <summary>
-        /// Returns null when the keys or the URL are missing.
+        /// Returns null when the keys or the URL are missing, or when signing fails.
         /// </summary>
         public static string GenerateOAuthAuthorizationHeaderFromKey(OAuthKeys oKey, string url)
         {
@@ -600,6 +610,7 @@ namespace QBAppLaunchPad.Utils
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                return null;
             }
 
             string headerStr =  request.Context.GenerateOAuthParametersForHeader();

@@ -44,19 +44,18 @@ namespace QBAppLaunchPad.Utils
                 // 3 seconds, overriding both the framework default and kDefaultTimeout.
                 request.Timeout = 3000;
 
-                var response = (HttpWebResponse)request.GetResponse();
-
-                if (response.StatusCode == HttpStatusCode.OK)
+                using (var response = (HttpWebResponse)request.GetResponse())
                 {
-                    StreamReader reader = null;
-                    reader = new StreamReader(response.GetResponseStream());
-                    responseString = reader.ReadToEnd();
-                    response.Close();
-                    return true;
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        StreamReader reader = null;
+                        reader = new StreamReader(response.GetResponseStream());
+                        responseString = reader.ReadToEnd();
+                        response.Close();
+                        return true;
+                    }
+                    return false;
                 }
-                // A non-200 response that does not throw returns false without closing the
-                // response.
-                return false;
             }
             catch (Exception) {
             }
@@ -100,9 +99,11 @@ namespace QBAppLaunchPad.Utils
             }
             catch (WebException)
             {
+                return false;
             }
             catch (Exception)
             {
+                return false;
             }
             return true;
         }
@@ -118,12 +119,20 @@ namespace QBAppLaunchPad.Utils
                 // Same 3 second limit as ConnectTo; a slow server is reported as no connection.
                 request.Timeout = 3000;
 
-                var response = (HttpWebResponse)request.GetResponse();
+                HttpWebResponse response;
+                try
+                {
+                    response = (HttpWebResponse)request.GetResponse();
+                }
+                catch (WebException ex) when (ex.Response is HttpWebResponse)
+                {
+                    // A 4xx or 5xx status arrives as a WebException that still carries the response.
+                    response = (HttpWebResponse)ex.Response;
+                }
 
                 // if this response comes back without issue, it means there is a connection.
                 if (HttpStatusCode.OK == response.StatusCode)
                 {
-                    response.Close();
                     cError = ConnectionError.kNoError;
                 }
                 else if (HttpStatusCode.BadRequest == response.StatusCode ||
@@ -134,6 +143,7 @@ namespace QBAppLaunchPad.Utils
                 {
                     cError = ConnectionError.k400500Error;
                 }
+                response.Close();
             }
             catch (WebException)
             {

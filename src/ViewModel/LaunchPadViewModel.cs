@@ -1883,7 +1883,7 @@ namespace QBAppLaunchPad.ViewModel
 
                 // An app with no realm is still added, so it ends up in EmptyRealmList. Only
                 // offered apps are added.
-                if ((bMatched || string.IsNullOrEmpty(bundleRealm)) && AppInfoMap.IsOfferedApp(app.MasterAppId))
+                if ((bMatched || string.IsNullOrEmpty(app.RealmId)) && AppInfoMap.IsOfferedApp(app.MasterAppId))
                 {
                     bool isBundle = AppInfoMap.IsBundle(app.MasterAppId);
                     ApplicationItem appItem = new ApplicationItem(app.RealmId, app.CompanyName, app.MasterAppId, app.AppId, app.AppName, "", false, false, isBundle);
@@ -3227,6 +3227,7 @@ namespace QBAppLaunchPad.ViewModel
             }
             catch (Exception)
             {
+                header = "";
             }
             return header;
         }

@@ -32,8 +32,12 @@ namespace QBAppLaunchPad.Windows
             // Cleared before Close so Closing handlers and callers see a close made by code.
             _closedByUser = false;
             this.Close();
-            // Unregistered after closing so a new window can register next time.
-            LaunchPadViewModel.Instance.OAuthPMessage = null;
+            // Unregistered after closing so a new window can register next time. A later window
+            // that never registered leaves the open one registered.
+            if (LaunchPadViewModel.Instance.OAuthPMessage == this)
+            {
+                LaunchPadViewModel.Instance.OAuthPMessage = null;
+            }
         }
 
         public void showWindow() {

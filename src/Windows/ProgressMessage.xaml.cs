@@ -47,8 +47,8 @@ namespace QBAppLaunchPad.Windows
         }
 
         /// <summary>
-        /// ParentWindow must be set before this call. It restores the parent's look and frees the
-        /// shared slot so a later ProgressMessage can claim it.
+        /// ParentWindow must be set before this call. It restores the parent's look and, if this
+        /// window holds the shared slot, frees it so a later ProgressMessage can claim it.
         /// </summary>
         public void closeWindow()
         {
@@ -57,7 +57,10 @@ namespace QBAppLaunchPad.Windows
             _window.Effect = null;
             _window.Opacity = 1.0;
 
-            QBAppLaunchPad.ViewModel.LaunchPadViewModel.Instance.PMessage = null;
+            if (QBAppLaunchPad.ViewModel.LaunchPadViewModel.Instance.PMessage == this)
+            {
+                QBAppLaunchPad.ViewModel.LaunchPadViewModel.Instance.PMessage = null;
+            }
         }
 
         /// <summary>

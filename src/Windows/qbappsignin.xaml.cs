@@ -100,8 +100,8 @@ namespace QBAppLaunchPad.Windows
             }
 
             // If the document is null, the dereference below throws and the empty catch swallows
-            // it. Parse failures are swallowed the same way, leaving the window open on the
-            // current page.
+            // it, leaving the window open on the current page. A setup reply that cannot be read
+            // ends the dialog with a false result.
             try
             {
                 if (oDocument.body.innerText != null)
@@ -161,6 +161,15 @@ namespace QBAppLaunchPad.Windows
                         this.DialogResult = true;
                         this.Close();
                     }
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // The serializer reports an unreadable reply this way. A result already set
+                // stays.
+                if (this.DialogResult == null)
+                {
+                    this.DialogResult = false;
                 }
             }
             catch (Exception)
