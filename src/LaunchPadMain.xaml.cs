@@ -105,7 +105,7 @@ namespace QBAppLaunchPad
 
                 // Sign-in only happens in the kStarting state. In any other state, lastDialogResult
                 // stays true and the flow goes straight to the item check.
-                if ( doClean && (int)LaunchPadViewModel.Instance.CurrentState == (int)LaunchPadViewModel.LaunchPadState.kStarting ) 
+                if ( doClean && LaunchPadViewModel.Instance.CurrentState == LaunchPadViewModel.LaunchPadState.kStarting ) 
                 {
                     // Associate all entitled apps and display launch pad landing page
                     //

@@ -742,13 +742,12 @@ namespace QBAppLaunchPad.Utils
                 new object[] { });
 
             ArrayList keys = new ArrayList(table.Keys);
-            foreach (string keyObj in keys)
+            foreach (string key in keys)
             {
-                string key = keyObj as string;
                 if (key[0] == '.')
                 {
                     string newKey = key.Remove(0, 1);
-                    table[newKey] = table[keyObj];
+                    table[newKey] = table[key];
                 }
             }
         }

@@ -152,7 +152,7 @@ namespace QBAppLaunchPad.ViewModel
         private const double kIDPTimeOut = 240.0;
 
         // sync manager check event time
-        private const double kSyncCheckTickInSecond = (double)5.0;
+        private const double kSyncCheckTickInSecond = 5.0;
 
         // Number of unique OAuth tokens needed for LP.
         private const int NumOAuthTokens = 3;

@@ -95,7 +95,7 @@ namespace QBAppLaunchPad.Windows
             HTMLDocumentClass oDocument = (HTMLDocumentClass)oAuthWebBrowser.Document;
             if (oDocument != null)
             {
-                LaunchPadViewModel.Instance.DebugTiming("LoadCompleted: URL: " + ((HTMLDocumentClass)oAuthWebBrowser.Document).url);
+                LaunchPadViewModel.Instance.DebugTiming("LoadCompleted: URL: " + oDocument.url);
                 oDocument.body.style.overflow = "hidden";
             }
 
@@ -208,7 +208,7 @@ namespace QBAppLaunchPad.Windows
             HTMLDocumentClass oDocument = (HTMLDocumentClass)oAuthWebBrowser.Document;
             if (oDocument != null)
             {
-                LaunchPadViewModel.Instance.DebugTiming("Navigating: URL: " + ((HTMLDocumentClass)oAuthWebBrowser.Document).url);                
+                LaunchPadViewModel.Instance.DebugTiming("Navigating: URL: " + oDocument.url);                
             }
         }
 
@@ -217,7 +217,7 @@ namespace QBAppLaunchPad.Windows
             HTMLDocumentClass oDocument = (HTMLDocumentClass)oAuthWebBrowser.Document;
             if (oDocument != null)
             {
-                LaunchPadViewModel.Instance.DebugTiming("Navigated: URL: " + ((HTMLDocumentClass)oAuthWebBrowser.Document).url);                
+                LaunchPadViewModel.Instance.DebugTiming("Navigated: URL: " + oDocument.url);                
             }
         }
 
