@@ -172,8 +172,7 @@ namespace QBAppLaunchPad.Utils
         /// </summary>
         public static bool IsOfferedApp(String dbId)
         {
-            bool isOfferedApp = appInfoMap.ContainsKey( dbId );
-            return isOfferedApp;
+            return appInfoMap.ContainsKey( dbId );
         }
     }
 }

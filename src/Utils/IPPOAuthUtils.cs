@@ -613,9 +613,7 @@ namespace QBAppLaunchPad.Utils
                 return null;
             }
 
-            string headerStr =  request.Context.GenerateOAuthParametersForHeader();
-
-            return headerStr;
+            return request.Context.GenerateOAuthParametersForHeader();
         }
 
         /// <summary>
@@ -644,9 +642,7 @@ namespace QBAppLaunchPad.Utils
 
             OAuthConnector connector = new OAuthConnector(oauthUrl, credential);
 
-            string SecureURL = connector.GetAuthQueryParamsForGET(new Uri(url));
-
-            return SecureURL; 
+            return connector.GetAuthQueryParamsForGET(new Uri(url));
         }
         /// <summary>
         /// Sends the signed GET and returns the response body. Signing and network errors reach the
@@ -677,8 +673,7 @@ namespace QBAppLaunchPad.Utils
             var request = session.Request().Get().ForUrl(url);
             request = request.SignWithToken();
 
-            string trace = request.ReadBody();
-            return trace;
+            return request.ReadBody();
         }
 
 
@@ -693,8 +688,7 @@ namespace QBAppLaunchPad.Utils
             request.Context.RequestMethod = method;
             request.Context.RawUri = uri;
             request = request.SignWithToken();
-            var oAuthHeader = request.Context.GenerateOAuthParametersForHeader();
-            return oAuthHeader;
+            return request.Context.GenerateOAuthParametersForHeader();
         }
 
         /// <summary>

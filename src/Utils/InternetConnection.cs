@@ -48,8 +48,7 @@ namespace QBAppLaunchPad.Utils
                 {
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        StreamReader reader = null;
-                        reader = new StreamReader(response.GetResponseStream());
+                        StreamReader reader = new StreamReader(response.GetResponseStream());
                         responseString = reader.ReadToEnd();
                         response.Close();
                         return true;

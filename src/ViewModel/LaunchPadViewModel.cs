@@ -553,8 +553,7 @@ namespace QBAppLaunchPad.ViewModel
             // OAuth twice. The property-changed notification is still raised every time.
             set
             {
-                bool bval = value;
-                if (_isIDSDone != bval)
+                if (_isIDSDone != value)
                 {
                     _isIDSDone = value;
                     if (_isIDSDone)
@@ -1177,9 +1176,8 @@ namespace QBAppLaunchPad.ViewModel
             try
             {
                 System.IO.TextReader reader = new System.IO.StringReader(response);
-                PulseCheckResponse checkResp = null;
                 XmlSerializer ser = new XmlSerializer(typeof(PulseCheckResponse));
-                checkResp = (PulseCheckResponse)ser.Deserialize(reader);
+                PulseCheckResponse checkResp = (PulseCheckResponse)ser.Deserialize(reader);
 
                 if (checkResp != null && checkResp.PulseCheckEnabled)
                 {
@@ -1349,17 +1347,13 @@ namespace QBAppLaunchPad.ViewModel
                 System.IO.TextReader reader = new System.IO.StringReader(respStr);
                 if (isEntitlement)
                 {
-                    EntitlementsResponse entResp = null;
                     XmlSerializer ser = new XmlSerializer(typeof(EntitlementsResponse));
-                    entResp = (EntitlementsResponse)ser.Deserialize(reader);
-                    CheckEntitlementResponse = entResp;
+                    CheckEntitlementResponse = (EntitlementsResponse)ser.Deserialize(reader);
                 }
                 else
                 {
-                    InProductSetupResponse sigInResp = null;
                     XmlSerializer ser = new XmlSerializer(typeof(InProductSetupResponse));
-                    sigInResp = (InProductSetupResponse)ser.Deserialize(reader);
-                    SignInResponse = sigInResp;
+                    SignInResponse = (InProductSetupResponse)ser.Deserialize(reader);
                 }
                 bResult = true;
             }
@@ -3487,8 +3481,7 @@ namespace QBAppLaunchPad.ViewModel
                     // along with the realm if no appid is supplied
                     return null;
                 }
-                string tmpDoamin = URLIPPServer + "/db/" + AppId + "/gl/tracking/";
-                return tmpDoamin;
+                return URLIPPServer + "/db/" + AppId + "/gl/tracking/";
             }
         }
 
@@ -4147,8 +4140,7 @@ namespace QBAppLaunchPad.ViewModel
         {
             get
             {
-                string url = AppCenterHost + "/" + kAPIToCheckEntitlementWithOAuth;
-                return url;
+                return AppCenterHost + "/" + kAPIToCheckEntitlementWithOAuth;
             }
         }
 
@@ -4156,8 +4148,7 @@ namespace QBAppLaunchPad.ViewModel
         {
             get
             {
-                string url = AppCenterHost + "/" + kAPIToCheckEntitlementWithLicense;
-                return url;
+                return AppCenterHost + "/" + kAPIToCheckEntitlementWithLicense;
             }
         }
 
@@ -4165,8 +4156,7 @@ namespace QBAppLaunchPad.ViewModel
         {
             get
             {
-                string url = AppCenterHost + "/" + kAPIToPulseCheck; 
-                return url;
+                return AppCenterHost + "/" + kAPIToPulseCheck;
             }
         }
 
@@ -4174,8 +4164,7 @@ namespace QBAppLaunchPad.ViewModel
         {
             get
             {
-                string url = AppCenterHost + "/" + kAPIToPingCheck;
-                return url;
+                return AppCenterHost + "/" + kAPIToPingCheck;
             }
         }
 

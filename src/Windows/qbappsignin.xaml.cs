@@ -120,11 +120,8 @@ namespace QBAppLaunchPad.Windows
                         responseXML = responseXML.Trim();
 
                         TextReader tr = new StringReader(responseXML);
-                        InProductSetupResponse ret = null;
-
                         var xmlSerializer = new XmlSerializer(typeof(InProductSetupResponse));
-                        ret = (InProductSetupResponse)xmlSerializer.Deserialize(tr);
-                        LaunchPadViewModel.Instance.SignInResponse = ret;
+                        LaunchPadViewModel.Instance.SignInResponse = (InProductSetupResponse)xmlSerializer.Deserialize(tr);
                         bool foundNewPurchase = LaunchPadViewModel.Instance.FindNewAppFromIPSU();
                         if (foundNewPurchase == false && _isSecondIPPCall == false)
                         {

@@ -11,8 +11,7 @@ namespace Launchpad.Converters
             // Only values above zero give true. For example, 3 gives true, while 0 or -1 give
             // false. A value ChangeType cannot turn into an int throws.
             var intValue = (int)System.Convert.ChangeType(value, typeof(int));
-            int intTargetResult = 0;
-            return intValue > intTargetResult;
+            return intValue > 0;
 
         }
 
