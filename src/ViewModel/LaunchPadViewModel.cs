@@ -1717,7 +1717,7 @@ namespace QBAppLaunchPad.ViewModel
             else
             {
                 // The alert shows only the first new app.
-                UpdateNewAppsUIToBeDisplay(1);
+                UpdateNewAppsUIToBeDisplay(NumOfNewBundleDisplayInNewAppsDialog);
             }
             return bFound;
         }
