@@ -204,9 +204,9 @@ namespace QBAppLaunchPad.Utils
                         // after the colon.
                         int verifierIndex = html.IndexOf("\"verifier\":") + 12;
                         string temp = html.Substring(verifierIndex);
-                        int qoute = temp.IndexOf("\"");
+                        int quote = temp.IndexOf("\"");
 
-                        string verifier = temp.Substring(0, qoute);
+                        string verifier = temp.Substring(0, quote);
 
                         SetupIPPConnection(verifier); 
                     }
@@ -263,9 +263,9 @@ namespace QBAppLaunchPad.Utils
                     {
                         int verifierIndex = html.IndexOf("\"verifier\":") + 12;
                         string temp = html.Substring(verifierIndex);
-                        int qoute = temp.IndexOf("\"");
+                        int quote = temp.IndexOf("\"");
 
-                        string verifier = temp.Substring(0, qoute);
+                        string verifier = temp.Substring(0, quote);
 
                         SetupSolutionConnection(verifier, m_dbid);
                     }
@@ -470,11 +470,11 @@ namespace QBAppLaunchPad.Utils
         {
             String[] splits = parseMe.Split('&');
 
-            String[] splits1 = splits[0].Split('=');
-            String[] splits2 = splits[1].Split('=');
+            String[] tokenPair = splits[0].Split('=');
+            String[] secretPair = splits[1].Split('=');
 
-            oauthToken = splits1[1];
-            oauthTokenSecret = splits2[1];
+            oauthToken = tokenPair[1];
+            oauthTokenSecret = secretPair[1];
         }
 
         /// <summary>
@@ -929,7 +929,7 @@ namespace QBAppLaunchPad.Utils
             }
         }
 
-        #endregion Private Methods
+        #endregion Public Methods
 
     }
 }

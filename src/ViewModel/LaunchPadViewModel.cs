@@ -1431,8 +1431,8 @@ namespace QBAppLaunchPad.ViewModel
                             string appId = GetBundleMasterAppId(app);
                             if (!string.IsNullOrEmpty(appId))
                             {
-                                AppInfo currAppInfoTest = AppInfoMap.getApp(appId);
-                                if (currAppInfoTest != null && currAppInfoTest.IsBundle)
+                                AppInfo bundleAppInfo = AppInfoMap.getApp(appId);
+                                if (bundleAppInfo != null && bundleAppInfo.IsBundle)
                                 {
                                     bPostProcess = true;
                                 }
@@ -1454,8 +1454,8 @@ namespace QBAppLaunchPad.ViewModel
                             }
                             else
                             {
-                                AppInfo currAppInfoTest = AppInfoMap.getApp(appId);
-                                if (currAppInfoTest != null && currAppInfoTest.IsBundle)
+                                AppInfo bundleAppInfo = AppInfoMap.getApp(appId);
+                                if (bundleAppInfo != null && bundleAppInfo.IsBundle)
                                 {
                                     bPostProcess = true;
                                 }
@@ -1471,8 +1471,8 @@ namespace QBAppLaunchPad.ViewModel
                             string appId = GetBundleMasterAppId(app);
                             if (!string.IsNullOrEmpty(appId))
                             {
-                                AppInfo currAppInfoTest = AppInfoMap.getApp(appId);
-                                if (currAppInfoTest != null && currAppInfoTest.IsBundle)
+                                AppInfo bundleAppInfo = AppInfoMap.getApp(appId);
+                                if (bundleAppInfo != null && bundleAppInfo.IsBundle)
                                 {
                                     bPostProcess = true;
                                 }
@@ -2630,18 +2630,18 @@ namespace QBAppLaunchPad.ViewModel
         
         // get the app token to call IPP web api for the app specified with corresponding
         // params
-        public string GetAppTokenFromMasterAppId(string mId)
+        public string GetAppTokenFromMasterAppId(string masterAppId)
         {
             string thisAppToken = "";
-            if (isIDP(mId))
+            if (isIDP(masterAppId))
             {
                 thisAppToken = kIDPAppToken;
             }
-            else if (isQAD(mId))
+            else if (isQAD(masterAppId))
             {
                 thisAppToken = kQBDocManAppToken;
             }
-            else if (isQBC(mId))
+            else if (isQBC(masterAppId))
             {
                 thisAppToken = kIDSAppToken;
             }

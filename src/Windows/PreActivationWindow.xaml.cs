@@ -53,12 +53,12 @@ namespace QBAppLaunchPad.Windows
         public string getActivateText()
         {
             string txt = "You have new apps to activate! {0}Let’s set you up!";
-            string t = "";
+            string estimateTimeMessage = "";
             // With test type 1 and an estimate of 5, the text becomes "You have new apps to
             // activate! Got 5 minutes? Let’s set you up!"; otherwise the placeholder is empty.
             if (LaunchPadViewModel.Instance.TestType == 1)
-                t = string.Format("Got {0} minutes? ", LaunchPadViewModel.Instance.EstimateTimeToActivateApps.ToString());
-            return string.Format(txt, t);
+                estimateTimeMessage = string.Format("Got {0} minutes? ", LaunchPadViewModel.Instance.EstimateTimeToActivateApps.ToString());
+            return string.Format(txt, estimateTimeMessage);
 
         }
 

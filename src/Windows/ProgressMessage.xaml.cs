@@ -70,9 +70,9 @@ namespace QBAppLaunchPad.Windows
         /// </summary>
         public void showWindow()
         {
-            System.Windows.Media.Effects.BlurEffect be = new System.Windows.Media.Effects.BlurEffect();
-            be.Radius = 4;
-            _window.Effect = be;
+            System.Windows.Media.Effects.BlurEffect blurEffect = new System.Windows.Media.Effects.BlurEffect();
+            blurEffect.Radius = 4;
+            _window.Effect = blurEffect;
             _window.Opacity = 0.5;
 
             this.Top = _window.Top + (_window.Height - this.Height) / 2;

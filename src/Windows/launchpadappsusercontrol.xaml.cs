@@ -19,13 +19,13 @@ namespace QBAppLaunchPad.Windows
         public LaunchPadAppsUserControl()
         {
             InitializeComponent();
-            // This value is used as the app name in the tracking tag. The tag is sent only when it
-            // is non-empty, and it ends with a trailing underscore.
-            String appName = ViewModel.LaunchPadViewModel.Instance.GetSubScriptionDate(ViewModel.LaunchPadViewModel.Instance.SubApp);
-            string bundleR = ViewModel.LaunchPadViewModel.Instance.BundleRealm;
-            if (!String.IsNullOrEmpty(appName))
+            // The subscription start date goes into the tracking tag. The tag is sent only when the
+            // date is non-empty, and it ends with a trailing underscore.
+            String subscriptionDate = ViewModel.LaunchPadViewModel.Instance.GetSubScriptionDate(ViewModel.LaunchPadViewModel.Instance.SubApp);
+            string bundleRealm = ViewModel.LaunchPadViewModel.Instance.BundleRealm;
+            if (!String.IsNullOrEmpty(subscriptionDate))
             {
-                String tracktag = "ShowLandingPage_" + appName + "_" + bundleR + "_";
+                String tracktag = "ShowLandingPage_" + subscriptionDate + "_" + bundleRealm + "_";
                 ViewModel.LaunchPadViewModel.Instance.DoTracking(tracktag);
             }
             // The activate text is filled in on Loaded rather than here, so the view model's

@@ -260,22 +260,22 @@ namespace QBAppLaunchPad.Windows
         private void validateResponseXML(bool isOAuth)
         {
             string url = LaunchPadViewModel.Instance.CheckAccountEntitlementsUrl;
-            string url2 = LaunchPadViewModel.Instance.UrlToCheckEntitlementWithLicense;
-            url2 += LaunchPadViewModel.Instance.LicenseInfo;
-            string url3 = url;
+            string licenseUrl = LaunchPadViewModel.Instance.UrlToCheckEntitlementWithLicense;
+            licenseUrl += LaunchPadViewModel.Instance.LicenseInfo;
+            string checkUrl = url;
             if (isOAuth == false)
-                url3 = url2;
+                checkUrl = licenseUrl;
 
             string response = "";
             try
             {
                 if (isOAuth == true)
                 {
-                    response = IPPOAuthUtils.HttpGetWithOAuthFromKey(LaunchPadViewModel.Instance.LpLoginKeys, url3);
+                    response = IPPOAuthUtils.HttpGetWithOAuthFromKey(LaunchPadViewModel.Instance.LpLoginKeys, checkUrl);
                 }
                 else
                 {
-                    InternetConnection.ConnectTo(url3, null, ref response);
+                    InternetConnection.ConnectTo(checkUrl, null, ref response);
                 }
                 // This loads the response into the view model, so a test check also changes the
                 // live entitlement state.
@@ -283,9 +283,9 @@ namespace QBAppLaunchPad.Windows
                 if (success == true)
                 {
                     if (isOAuth == true)
-                        MessageBox.Show("Using OAuth:" + "\r\nurl: " + url3 + "\r\n" + response);
+                        MessageBox.Show("Using OAuth:" + "\r\nurl: " + checkUrl + "\r\n" + response);
                     else
-                        MessageBox.Show("Using License Number:" + "\r\nurl: " + url3 + "\r\n" + response);
+                        MessageBox.Show("Using License Number:" + "\r\nurl: " + checkUrl + "\r\n" + response);
                 }
             }
             catch (Exception ee)

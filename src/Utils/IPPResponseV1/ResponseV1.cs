@@ -27,9 +27,9 @@ namespace QBAppLaunchPad.Utils.IPPResponseV1
         public PulseCheckResponse()
         {
         }
-        public PulseCheckResponse(bool pulseCheckeEnabled)
+        public PulseCheckResponse(bool pulseCheckEnabled)
         {
-            this.PulseCheckEnabled = pulseCheckeEnabled;
+            this.PulseCheckEnabled = pulseCheckEnabled;
         }
     }
 
